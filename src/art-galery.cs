@@ -286,7 +286,7 @@ namespace art_galery
         }
 
         /// <summary>
-        /// Adds every crossing of the two closed polygons as a new vertex of both, and flags it in
+        /// Adds every crossing of the two closed polygons as a vertex of both, and flags it in
         /// intersections1/2. num_vert1 and num_vert2 grow by the number of points added. Slot
         /// num_vert+1 holds a copy of vertex 1 so edge i is always i..i+1.
         /// </summary>
@@ -308,10 +308,10 @@ namespace art_galery
                     intersection(fig1[0][i], fig1[1][i], fig1[0][i + 1], fig1[1][i + 1],
                         fig2[0][j], fig2[1][j], fig2[0][j + 1], fig2[1][j + 1], ref xxx, ref yyy);
                     if ((get_line_intersection(fig1[0][i], fig1[1][i], fig1[0][i + 1], fig1[1][i + 1], fig2[0][j], fig2[1][j], fig2[0][j + 1], fig2[1][j + 1])
-                        || (points_dist(xxx, yyy, fig2[0][j + 1], fig2[1][j + 1]) < 1)
-                        || (points_dist(xxx, yyy, fig2[0][j], fig2[1][j]) < 1)
-                        || (points_dist(xxx, yyy, fig1[0][i + 1], fig1[1][i + 1]) < 1)
-                        || (points_dist(xxx, yyy, fig1[0][i], fig1[1][i]) < 1)) && (xxx / xxx == 1))
+                        || ((points_dist(xxx, yyy, fig2[0][j + 1], fig2[1][j + 1]) < 1)
+                        || (points_dist(xxx, yyy, fig2[0][j], fig2[1][j]) < 1)) && segment_and_pixel(xxx, yyy, fig1[0][i], fig1[0][i + 1], fig1[1][i], fig1[1][i + 1])
+                        || ((points_dist(xxx, yyy, fig1[0][i + 1], fig1[1][i + 1]) < 1)
+                        || (points_dist(xxx, yyy, fig1[0][i], fig1[1][i]) < 1)) && segment_and_pixel(xxx, yyy, fig2[0][j], fig2[0][j + 1], fig2[1][j], fig2[1][j + 1])) && (xxx / xxx == 1))
                     {
                         fig[0][num_points + 1] = xxx;
                         fig[1][num_points + 1] = yyy;
@@ -347,7 +347,7 @@ namespace art_galery
                     for (int j = 1; j <= num_vert1; j++)
                         if (segment_and_pixel(fig[0][i], fig[1][i], fig1[0][j], fig1[0][j + 1], fig1[1][j], fig1[1][j + 1]))
                             flag = false;
-                    if (flag) { delete2(ref fig, num_points, i); num_points -= 1; }
+                    if (flag) { delete2(ref fig, num_points, i); delete2(ref fig_2, num_points, i); num_points -= 1; }
                 }
                 for (long i = num_points; i >= 1; i--)
                 {
@@ -355,29 +355,43 @@ namespace art_galery
                     for (int j = 1; j <= num_vert2; j++)
                         if (segment_and_pixel(fig[0][i], fig[1][i], fig2[0][j], fig2[0][j + 1], fig2[1][j], fig2[1][j + 1]))
                             flag = false;
-                    if (flag) { delete2(ref fig, num_points, i); num_points -= 1; }
+                    if (flag) { delete2(ref fig, num_points, i); delete2(ref fig_2, num_points, i); num_points -= 1; }
                 }
                 for (int i = 1; i <= num_points; i++)
                 {
-                    fig1[0][num_vert1 + 1] = fig[0][i];
-                    fig2[0][num_vert2 + 1] = fig[0][i];
-                    fig1[1][num_vert1 + 1] = fig[1][i];
-                    fig2[1][num_vert2 + 1] = fig[1][i];
-                    intersections1[num_vert1 + 1] = true;
-                    intersections2[num_vert2 + 1] = true;
-                    num_vert1 += 1;
-                    num_vert2 += 1;
-                    insert(Round(fig_2[0][i] + 1), num_vert1, ref fig1);
-                    insert(Round(fig_2[1][i] + 1), num_vert2, ref fig2);
-                    insert_boolean(Round(fig_2[0][i] + 1), num_vert1, ref intersections1);
-                    insert_boolean(Round(fig_2[1][i] + 1), num_vert2, ref intersections2);
+                    // A crossing on a vertex that a polygon already has flags that vertex instead
+                    // of being inserted there a second time.
+                    long old1 = index(fig1, fig[0][i], fig[1][i], num_vert1);
+                    long old2 = index(fig2, fig[0][i], fig[1][i], num_vert2);
+                    if (old1 != 0)
+                        intersections1[old1] = true;
+                    else
+                    {
+                        fig1[0][num_vert1 + 1] = fig[0][i];
+                        fig1[1][num_vert1 + 1] = fig[1][i];
+                        intersections1[num_vert1 + 1] = true;
+                        num_vert1 += 1;
+                        insert(Round(fig_2[0][i] + 1), num_vert1, ref fig1);
+                        insert_boolean(Round(fig_2[0][i] + 1), num_vert1, ref intersections1);
+                    }
+                    if (old2 != 0)
+                        intersections2[old2] = true;
+                    else
+                    {
+                        fig2[0][num_vert2 + 1] = fig[0][i];
+                        fig2[1][num_vert2 + 1] = fig[1][i];
+                        intersections2[num_vert2 + 1] = true;
+                        num_vert2 += 1;
+                        insert(Round(fig_2[1][i] + 1), num_vert2, ref fig2);
+                        insert_boolean(Round(fig_2[1][i] + 1), num_vert2, ref intersections2);
+                    }
                     // Each insertion shifts the later vertices of that polygon by one. So edge
                     // indices of later points that lie beyond this edge are incremented to keep
                     // pointing at the same edge.
                     for (int j = 1; j <= num_points; j++)
                     {
-                        if ((fig_2[0][j] > fig_2[0][i]) && (j > i)) fig_2[0][j] += 1;
-                        if ((fig_2[1][j] > fig_2[1][i]) && (j > i)) fig_2[1][j] += 1;
+                        if ((fig_2[0][j] > fig_2[0][i]) && (j > i) && old1 == 0) fig_2[0][j] += 1;
+                        if ((fig_2[1][j] > fig_2[1][i]) && (j > i) && old2 == 0) fig_2[1][j] += 1;
                     }
                 }
                 // Сдвигаем закрывающий элемент
@@ -467,7 +481,10 @@ namespace art_galery
             insert_intersections(ref f1, ref f2, ref i1, ref i2, ref inter1, ref inter2);
             Print(i1, i2);
             // Найдем любую точку не внутри путника, для определения того из какой старой фигуры задавать новые точки 
-            if (num_vertex1 == i1)
+            bool crossed = false;
+            for (int i = 1; i <= i1; i++)
+                crossed = crossed || inter1[i];
+            if (!crossed)
                 flag = false;
             else
             {
@@ -502,7 +519,7 @@ namespace art_galery
                             union[1][k] = f2[1][Res];
                         }
 
-                        if ((inter1[k] == false && NotEqual && flag) || (inter2[k] == false && flag == false))
+                        if ((inter1[Res] && NotEqual && flag) || (inter2[Res] && flag == false))
                         {
                             // index returns 0 when no vertex lies within two pixels. In that case
                             // the ind <= 1 branch uses the other polygon's vertex 1 and its last
@@ -599,6 +616,7 @@ namespace art_galery
                     union[1][num_points + 1] = union[1][1];
                     SetBrushColor(Color.Blue);
                     SetPenColor(Color.Blue);
+                    draw_figure(union, num_points);
                 }
             }
             return flag;

@@ -96,5 +96,26 @@ namespace art_galery.Tests
                 Assert.Equal(own, shown.GetPixel(corner.X, corner.Y).ToArgb());
             Assert.NotEqual(own, shown.GetPixel(504, 246).ToArgb());
         }
+
+        [Fact]
+        public void TheAreasOfWatchmen1And2MergeIntoTheWholeRoomDrawnInBlue()
+        {
+            Start(2);
+            Click(Room);
+            Click(150, 150, 450, 350);
+
+            // Together the two watchmen see the whole room: every corner gets a blue circle and
+            // every wall a blue line, while the edges inside the room that bound each area don't.
+            int blue = Color.Blue.ToArgb();
+            Bitmap shown = Shown();
+            for (int i = 0; i < 12; i += 2)
+            {
+                int x = Room[i], y = Room[i + 1], next_x = Room[(i + 2) % 12], next_y = Room[(i + 3) % 12];
+                Assert.Equal(blue, shown.GetPixel(x - 5, y - 5).ToArgb());
+                Assert.Equal(blue, shown.GetPixel((x + next_x) / 2, (y + next_y) / 2).ToArgb());
+            }
+            Assert.NotEqual(blue, shown.GetPixel(200, 183).ToArgb());
+            Assert.NotEqual(blue, shown.GetPixel(400, 317).ToArgb());
+        }
     }
 }

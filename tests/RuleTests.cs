@@ -1,3 +1,4 @@
+using System.Linq;
 using art_galery;
 using Xunit;
 
@@ -16,19 +17,39 @@ namespace art_galery.Tests
             Assert.Equal(8, Program.f);
         }
 
+        private static figure Figure(params double[] points)
+        {
+            var result = new figure();
+            for (int i = 0; i < points.Length / 2; i++)
+            {
+                result[0][i + 1] = points[2 * i];
+                result[1][i + 1] = points[2 * i + 1];
+            }
+            return result;
+        }
+
         [Fact]
         public void InOrOut2TellsInsideFromOutsideAlsoWhenTheFirstRayPassesACorner()
         {
-            var square = new figure();
-            double[] x = { 100, 300, 300, 100 }, y = { 100, 100, 300, 300 };
-            for (int i = 0; i < 4; i++)
-            {
-                square[0][i + 1] = x[i];
-                square[1][i + 1] = y[i];
-            }
+            figure square = Figure(100, 100, 300, 100, 300, 300, 100, 300);
 
             Assert.True(Program.in_or_out2(200, 200, 4, square));
             Assert.False(Program.in_or_out2(400, 200, 4, square));
+        }
+
+        [Fact]
+        public void TheUnionOfTwoOverlappingSquaresGoesOverToTheOtherAtEachCrossing()
+        {
+            figure a = Figure(100, 100, 300, 100, 300, 300, 100, 300);
+            figure b = Figure(200, 200, 400, 200, 400, 400, 200, 400);
+            var union = new figure();
+            long count_a = 4, count_b = 4, count = 0;
+
+            Program.Union_figures(ref a, ref b, ref union, ref count_a, ref count_b, ref count);
+
+            Assert.Equal(8, count);
+            Assert.Equal(new double[] { 100, 300, 300, 400, 400, 200, 200, 100 }, union[0].Skip(1).Take(8));
+            Assert.Equal(new double[] { 100, 100, 200, 200, 400, 400, 300, 300 }, union[1].Skip(1).Take(8));
         }
     }
 }
