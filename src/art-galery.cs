@@ -499,7 +499,10 @@ namespace art_galery
                         break;
                     }
                 if (Res == 0)
+                {
                     union = f2.Clone();
+                    num_points = i2;
+                }
                 else
                 {
                     long i = Res;
@@ -569,7 +572,7 @@ namespace art_galery
                                         Res = ind1;
                                         BufNumPoint = 1;
                                     }
-                                    else if (segment_in_figure(f1.Clone(), i1, Res, f2[0][i2], f2[1][i2]) == false)
+                                    else if (segment_in_figure(f2.Clone(), i2, Res, f1[0][i1], f1[1][i1]) == false)
                                     {
                                         flag = true;
                                         Res = ind1;
@@ -584,7 +587,7 @@ namespace art_galery
                                         Res = ind1;
                                         BufNumPoint = 1;
                                     }
-                                    else if (segment_in_figure(f1.Clone(), i1, Res, f2[0][ind1 - 1], f2[1][ind1 - 1]) == false)
+                                    else if (segment_in_figure(f2.Clone(), i2, Res, f1[0][ind1 - 1], f1[1][ind1 - 1]) == false)
                                     {
                                         flag = true;
                                         Res = ind1;
