@@ -18,6 +18,9 @@ namespace art_galery.Tests
 
         internal static void Start(long watchmen)
         {
+            // The window fills the screen, as Main leaves it: the inside test casts its rays to the
+            // window's corners and edges.
+            GraphABC.GraphABC.MaximizeWindow();
             Program.kol = watchmen;
             Program.y_n = 0;
             Program.s = 0;
@@ -41,6 +44,10 @@ namespace art_galery.Tests
         [Fact]
         public void StartReadsTheWatchmenHooksTheMouseAndFillsTheScreen()
         {
+            // Whatever ran before, the window is smaller than the screen when Main starts.
+            GraphABC.GraphABC.WindowWidth();
+            Form window = Application.OpenForms[0];
+            window.Invoke((Action)(() => window.ClientSize = new Size(640, 480)));
             Console.SetIn(new StringReader("2\n"));
             Program.Main();
 
@@ -97,25 +104,34 @@ namespace art_galery.Tests
             Assert.NotEqual(own, shown.GetPixel(504, 246).ToArgb());
         }
 
-        [Fact]
-        public void TheAreasOfWatchmen1And2MergeIntoTheWholeRoomDrawnInBlue()
+        // Each case: the room's clicks, the two watchmen and points on the edges inside the room
+        // that bound an area. In the L-shaped room with watchman 2 at (375,375), and in the room
+        // with a spike, the walk along area 2 reaches a crossing where area 1's next corner lies
+        // on a wall of area 2 (at area 1's corner 5, and at its corner 1): going back along area
+        // 1 from there is judged against area 2.
+        [Theory]
+        [InlineData(new[] { 100, 100, 300, 100, 300, 250, 500, 250, 500, 400, 100, 400, 102, 101 }, new[] { 150, 150, 450, 350 }, new[] { 200, 183, 400, 317 })]
+        [InlineData(new[] { 100, 100, 300, 100, 300, 250, 500, 250, 500, 400, 100, 400, 102, 101 }, new[] { 150, 150, 375, 375 }, new[] { 255, 175, 400, 317 })]
+        [InlineData(new[] { 500, 750, 450, 800, 350, 800, 300, 400, 500, 450, 600, 250, 501, 751 }, new[] { 400, 600, 400, 750 }, new[] { 543, 386 })]
+        public void TheAreasOfWatchmen1And2MergeIntoTheWholeRoomDrawnInBlue(int[] room, int[] watchmen, int[] inside)
         {
             Start(2);
-            Click(Room);
-            Click(150, 150, 450, 350);
+            Click(room);
+            Click(watchmen);
 
             // Together the two watchmen see the whole room: every corner gets a blue circle and
             // every wall a blue line, while the edges inside the room that bound each area don't.
             int blue = Color.Blue.ToArgb();
+            int corners = room.Length - 2;
             Bitmap shown = Shown();
-            for (int i = 0; i < 12; i += 2)
+            for (int i = 0; i < corners; i += 2)
             {
-                int x = Room[i], y = Room[i + 1], next_x = Room[(i + 2) % 12], next_y = Room[(i + 3) % 12];
+                int x = room[i], y = room[i + 1], next_x = room[(i + 2) % corners], next_y = room[(i + 3) % corners];
                 Assert.Equal(blue, shown.GetPixel(x - 5, y - 5).ToArgb());
                 Assert.Equal(blue, shown.GetPixel((x + next_x) / 2, (y + next_y) / 2).ToArgb());
             }
-            Assert.NotEqual(blue, shown.GetPixel(200, 183).ToArgb());
-            Assert.NotEqual(blue, shown.GetPixel(400, 317).ToArgb());
+            for (int i = 0; i < inside.Length; i += 2)
+                Assert.NotEqual(blue, shown.GetPixel(inside[i], inside[i + 1]).ToArgb());
         }
     }
 }
