@@ -122,11 +122,11 @@ namespace art_galery.Tests
             // Together the two watchmen see the whole room: every corner gets a blue circle and
             // every wall a blue line, while the edges inside the room that bound each area don't.
             int blue = Color.Blue.ToArgb();
-            int corners = room.Length - 2;
+            int coordinates = room.Length - 2;
             Bitmap shown = Shown();
-            for (int i = 0; i < corners; i += 2)
+            for (int i = 0; i < coordinates; i += 2)
             {
-                int x = room[i], y = room[i + 1], next_x = room[(i + 2) % corners], next_y = room[(i + 3) % corners];
+                int x = room[i], y = room[i + 1], next_x = room[(i + 2) % coordinates], next_y = room[(i + 3) % coordinates];
                 Assert.Equal(blue, shown.GetPixel(x - 5, y - 5).ToArgb());
                 Assert.Equal(blue, shown.GetPixel((x + next_x) / 2, (y + next_y) / 2).ToArgb());
             }
