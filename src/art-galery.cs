@@ -708,7 +708,7 @@ namespace art_galery
             }
             if (y_n == 2 + kol)
             {
-                figure[] visiilyGuards = new_figures();
+                figure[] visible_points = new_figures();
                 figure illusion = new figure();
                 figure visiilyGuards2 = new figure();
                 figure[] new_gallery = new_figures();
@@ -760,8 +760,8 @@ namespace art_galery
                         for (int j = 1; j <= num_itern - 1; j++)
                         {
                             s = 0;
-                            visiilyGuards[i][0][count[i]] = illusion[0][j];
-                            visiilyGuards[i][1][count[i]] = illusion[1][j];
+                            visible_points[i][0][count[i]] = illusion[0][j];
+                            visible_points[i][1][count[i]] = illusion[1][j];
                             count[i] += 1;
                             for (int k = 1; k <= f - 1; k++)
                             {
@@ -790,10 +790,10 @@ namespace art_galery
                     {
                         for (int m = 1; m <= count[i] - 1; m++)
                         {
-                            if (line_and_pixel(visiilyGuards[i][0][m], visiilyGuards[i][1][m], Gallery[0][j], Gallery[0][j + 1], Gallery[1][j], Gallery[1][j + 1]))
+                            if (line_and_pixel(visible_points[i][0][m], visible_points[i][1][m], Gallery[0][j], Gallery[0][j + 1], Gallery[1][j], Gallery[1][j + 1]))
                             {
-                                illusion[0][num_itern] = visiilyGuards[i][0][m];
-                                illusion[1][num_itern] = visiilyGuards[i][1][m];
+                                illusion[0][num_itern] = visible_points[i][0][m];
+                                illusion[1][num_itern] = visible_points[i][1][m];
                                 num_itern += 1;
                             }
                         }
