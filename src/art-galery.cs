@@ -646,7 +646,6 @@ namespace art_galery
         /// </summary>
         public static void MouseDown(int x, int y, int mb)
         {
-            bool fl = true;
             TextOut(0, 0, (int)(s + 1));
             s += 1;
             if (y_n >= 2 && y_n <= 1 + kol)
@@ -728,7 +727,7 @@ namespace art_galery
                     {
                         for (int j = 1; j <= f - 1; j++)
                             if (get_line_intersection(Gallery[0][j], Gallery[1][j], Gallery[0][j + 1], Gallery[1][j + 1], Guards[0][i], Guards[1][i],
-                                Guards[0][i] - (Guards[0][i] - Gallery[0][h]) * 100000, Guards[1][i] - (Guards[1][i] - Gallery[1][h]) * 100000) == fl)
+                                Guards[0][i] - (Guards[0][i] - Gallery[0][h]) * 100000, Guards[1][i] - (Guards[1][i] - Gallery[1][h]) * 100000))
                             {
                                 intersection(Gallery[0][j], Gallery[1][j], Gallery[0][j + 1], Gallery[1][j + 1], Guards[0][i], Guards[1][i],
                                     Guards[0][i] - (Guards[0][i] - Gallery[0][h]) * 100000, Guards[1][i] - (Guards[1][i] - Gallery[1][h]) * 100000, ref x_t, ref y_t);
@@ -770,7 +769,7 @@ namespace art_galery
                                     s = 1;
                                     if (get_line_intersection(Gallery[0][k - 1], Gallery[1][k - 1], Gallery[0][k + 1], Gallery[1][k + 1],
                                         Guards[0][i] + (Guards[0][i] - Gallery[0][h]) * 10000, Guards[1][i] + (Guards[1][i] - Gallery[1][h]) * 10000,
-                                        Guards[0][i] - (Guards[0][i] - Gallery[0][h]) * 10000, Guards[1][i] - (Guards[1][i] - Gallery[1][h]) * 10000) == fl)
+                                        Guards[0][i] - (Guards[0][i] - Gallery[0][h]) * 10000, Guards[1][i] - (Guards[1][i] - Gallery[1][h]) * 10000))
                                         s = 0;
                                     break;
                                 }
