@@ -709,7 +709,6 @@ namespace art_galery
             {
                 figure[] visible_points = new_figures();
                 figure illusion = new figure();
-                figure visiilyGuards2 = new figure();
                 figure[] new_gallery = new_figures();
                 long num_itern = 1;
                 double x_t = 0, y_t = 0;
@@ -778,7 +777,7 @@ namespace art_galery
                                 break;
                         }
                         num_itern = 1;
-                        illusion = visiilyGuards2.Clone();
+                        illusion = new figure();
                     }
                 }
                 // Visible points of each watchman are collected wall by wall and sorted by
@@ -813,7 +812,7 @@ namespace art_galery
                         }
                         new_gallery[i][0][count2[i]] = new_gallery[i][0][1];
                         new_gallery[i][1][count2[i]] = new_gallery[i][1][1];
-                        illusion = visiilyGuards2.Clone();
+                        illusion = new figure();
                         num_itern = 1;
                     }
 
