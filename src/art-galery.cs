@@ -493,7 +493,7 @@ namespace art_galery
                 // The walk starts from the first vertex of figure1 lying outside figure2. If there
                 // is none, union is just a copy of figure2.
                 for (int i = 1; i <= i1; i++)
-                    if (in_or_out2(f1[0][i], f1[1][i], i2, f2.Clone()) == false)
+                    if (in_or_out2(f1[0][i], f1[1][i], i2, f2) == false)
                     {
                         Res = i;
                         break;
@@ -527,19 +527,19 @@ namespace art_galery
                             // index returns 0 when no vertex lies within two pixels. In that case
                             // the ind <= 1 branch uses the other polygon's vertex 1 and its last
                             // vertex as neighbours.
-                            long ind1 = index(f1.Clone(), f2[0][Res], f2[1][Res], i1);
-                            long ind2 = index(f2.Clone(), f1[0][Res], f1[1][Res], i2);
+                            long ind1 = index(f1, f2[0][Res], f2[1][Res], i1);
+                            long ind2 = index(f2, f1[0][Res], f1[1][Res], i2);
                             if (flag)
                             {
                                 if (ind2 <= 1)
                                 {
-                                    if (segment_in_figure(f1.Clone(), i1, Res, f2[0][ind2 + 1], f2[1][ind2 + 1]) == false)
+                                    if (segment_in_figure(f1, i1, Res, f2[0][ind2 + 1], f2[1][ind2 + 1]) == false)
                                     {
                                         flag = false;
                                         Res = ind2;
                                         BufNumPoint = 1;
                                     }
-                                    else if (segment_in_figure(f1.Clone(), i1, Res, f2[0][i2], f2[1][i2]) == false)
+                                    else if (segment_in_figure(f1, i1, Res, f2[0][i2], f2[1][i2]) == false)
                                     {
                                         flag = false;
                                         Res = ind2;
@@ -548,13 +548,13 @@ namespace art_galery
                                 }
                                 else
                                 {
-                                    if (segment_in_figure(f1.Clone(), i1, Res, f2[0][ind2 + 1], f2[1][ind2 + 1]) == false)
+                                    if (segment_in_figure(f1, i1, Res, f2[0][ind2 + 1], f2[1][ind2 + 1]) == false)
                                     {
                                         flag = false;
                                         Res = ind2;
                                         BufNumPoint = 1;
                                     }
-                                    else if (segment_in_figure(f1.Clone(), i1, Res, f2[0][ind2 - 1], f2[1][ind2 - 1]) == false)
+                                    else if (segment_in_figure(f1, i1, Res, f2[0][ind2 - 1], f2[1][ind2 - 1]) == false)
                                     {
                                         flag = false;
                                         Res = ind2;
@@ -566,13 +566,13 @@ namespace art_galery
                             {
                                 if (ind1 <= 1)
                                 {
-                                    if (segment_in_figure(f2.Clone(), i2, Res, f1[0][ind1 + 1], f1[1][ind1 + 1]) == false)
+                                    if (segment_in_figure(f2, i2, Res, f1[0][ind1 + 1], f1[1][ind1 + 1]) == false)
                                     {
                                         flag = true;
                                         Res = ind1;
                                         BufNumPoint = 1;
                                     }
-                                    else if (segment_in_figure(f2.Clone(), i2, Res, f1[0][i1], f1[1][i1]) == false)
+                                    else if (segment_in_figure(f2, i2, Res, f1[0][i1], f1[1][i1]) == false)
                                     {
                                         flag = true;
                                         Res = ind1;
@@ -581,13 +581,13 @@ namespace art_galery
                                 }
                                 else
                                 {
-                                    if (segment_in_figure(f2.Clone(), i2, Res, f1[0][ind1 + 1], f1[1][ind1 + 1]) == false)
+                                    if (segment_in_figure(f2, i2, Res, f1[0][ind1 + 1], f1[1][ind1 + 1]) == false)
                                     {
                                         flag = true;
                                         Res = ind1;
                                         BufNumPoint = 1;
                                     }
-                                    else if (segment_in_figure(f2.Clone(), i2, Res, f1[0][ind1 - 1], f1[1][ind1 - 1]) == false)
+                                    else if (segment_in_figure(f2, i2, Res, f1[0][ind1 - 1], f1[1][ind1 - 1]) == false)
                                     {
                                         flag = true;
                                         Res = ind1;
