@@ -451,7 +451,6 @@ namespace art_galery
         /// </summary>
         public static bool segment_in_figure(figure fig, long num_vert, long point_index, double x, double y)
         {
-            bool flag = false;
             bool flag_in_vert = false;
             for (int i = 1; i <= num_vert; i++)
             {
@@ -460,8 +459,7 @@ namespace art_galery
                     flag_in_vert = true;
             }
 
-            flag = flag_in_vert || in_or_out2(x, y, num_vert, fig);
-            return flag;
+            return flag_in_vert || in_or_out2(x, y, num_vert, fig);
         }
 
         // Объединение двух фигур
