@@ -44,7 +44,8 @@ namespace art_galery.Tests
         [Fact]
         public void StartReadsTheWatchmenHooksTheMouseAndFillsTheScreen()
         {
-            // Whatever ran before, the window is smaller than the screen when Main starts.
+            // Whatever ran before, the window is smaller than the screen when Main starts. Asking
+            // for its width opens it, so that it can be shrunk.
             GraphABC.GraphABC.WindowWidth();
             Form window = Application.OpenForms[0];
             window.Invoke((Action)(() => window.ClientSize = new Size(640, 480)));
